@@ -28,6 +28,6 @@ public class SaveInformation : MonoBehaviour
     //can be added to a singleton for quickload/continueprogress when first opening language or main menu
     public void LoadPosition()
     {
-
+        transform.position = new Vector3(PlayerPrefs.GetFloat("PlayerPosX"), PlayerPrefs.GetFloat("PlayerPosY"), PlayerPrefs.GetFloat("PlayerPosZ"));
     }
 }

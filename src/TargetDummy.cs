@@ -81,6 +81,9 @@ public class TargetDummy : Enemy
             Collider _col = GetComponent<Collider>();
             if (_col != null)
                 _col.enabled = false;
+
+            // Runs once: the next child is the explosion, which removes itself after its time
+            enabled = false;
         }
 
     }

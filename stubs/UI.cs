@@ -1,0 +1,137 @@
+// Stand-in for the Unity engine's UI (images, sliders, toggles, the event system, TextMeshPro),
+// written from the game scripts' calls. UI objects carry a RectTransform whose position is in
+// screen pixels, as on an overlay canvas.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera);
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - (Vector2)rect.position;
+            return true;
+        }
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return worldPoint; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Image : MonoBehaviour
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float minValue, maxValue = 1;
+        float current;
+        public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
+    }
+
+    public class Toggle : MonoBehaviour
+    {
+        public bool isOn;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public Vector2 position;
+        public int pointerId;
+    }
+
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+
+    public class StandaloneInputModule : MonoBehaviour
+    {
+        public bool forceModuleActive;
+    }
+
+    // Turns touch 0 into pointer events on the last image in hierarchy order under the finger.
+    public class EventSystem : MonoBehaviour
+    {
+        GameObject pressed;
+        Vector2 last;
+        bool down;
+
+        void Update()
+        {
+            if (Input.touchCount == 0)
+            {
+                if (pressed != null) Handler<IPointerUpHandler>(pressed)?.OnPointerUp(Event(last));
+                pressed = null;
+                down = false;
+                return;
+            }
+            Vector2 point = Input.touches[0].position;
+            if (!down)
+            {
+                pressed = Engine.SceneObjects().Where(g => g.transform.parent == null).SelectMany(Ordered)
+                    .LastOrDefault(g => g.activeInHierarchy && g.GetComponent<UI.Image>() is UI.Image image && image.enabled && Accepts(g, point));
+                if (pressed != null) Handler<IPointerDownHandler>(pressed)?.OnPointerDown(Event(point));
+            }
+            else if (pressed != null && point != last) Handler<IDragHandler>(pressed)?.OnDrag(Event(point));
+            down = true;
+            last = point;
+        }
+
+        static IEnumerable<GameObject> Ordered(GameObject g)
+        {
+            return new[] { g }.Concat(g.transform.children.SelectMany(c => Ordered(c.gameObject)));
+        }
+
+        static bool Accepts(GameObject g, Vector2 point)
+        {
+            var rect = (RectTransform)g.transform;
+            return rect.rect.Contains(point - (Vector2)rect.position)
+                && g.GetComponents<ICanvasRaycastFilter>().All(f => f.IsRaycastLocationValid(point, null));
+        }
+
+        static T Handler<T>(GameObject g) where T : class
+        {
+            for (Transform t = g.transform; t != null; t = t.parent)
+                if (t.gameObject.GetComponents<T>().FirstOrDefault() is T found) return found;
+            return null;
+        }
+
+        static PointerEventData Event(Vector2 point) { return new PointerEventData { position = point, pointerId = 0 }; }
+    }
+}
+
+namespace TMPro
+{
+    using UnityEngine;
+
+    public class TMP_Text : MonoBehaviour
+    {
+        public string text;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_Dropdown : MonoBehaviour
+    {
+        public int value;
+    }
+
+    public abstract class TMP_InputValidator : ScriptableObject
+    {
+        public abstract char Validate(ref string text, ref int pos, char ch);
+    }
+}

@@ -1,0 +1,27 @@
+// Test helpers: load the example's scenes from a clean start and drive them as the example does.
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    static bool registered;
+
+    // Loads a scene with nothing saved and the game-wide statics as at launch, and runs its first frame.
+    public static void Load(int scene)
+    {
+        if (!registered) Scenes.Register();
+        registered = true;
+        PlayerPrefs.DeleteAll();
+        DataManager.versionReceived = DataManager.simplified = DataManager.thirdPerson = false;
+        DataManager.GamePaused = DataManager.LoadingProgress = false;
+        Engine.Release();
+        Engine.LoadScene(scene);
+        Engine.Frames(2);
+    }
+
+    public static GameObject Find(string path) { return Host.Find(path); }
+    public static T Get<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+    public static string Run(string command) { return Host.Run(command); }
+}
