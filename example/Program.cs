@@ -109,6 +109,7 @@ public static class Host
         foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             s.Append("  " + c.GetType().Name + ":");
+            if (c.GetType().GetMethod("ToString").DeclaringType == c.GetType()) s.Append(" " + c);
             for (Type t = c.GetType(); t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -124,7 +125,7 @@ public static class Host
 
     static string Text(object value)
     {
-        if (value is UnityEngine.Object o) return o == null ? "null" : o is Component ? o.name + ":" + o.GetType().Name : o.name;
+        if (value is UnityEngine.Object o) return o == null ? "null" : o is Component ? o.name + ":" + o.GetType().Name : o.ToString();
         if (value is float f) return f.ToString("0.###", Invariant);
         if (value is string) return "\"" + value + "\"";
         if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Text)) + "]";

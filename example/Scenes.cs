@@ -206,11 +206,10 @@ public static class Scenes
         TouchCanvas();
     }
 
+    // A door only animates (Open): it has no collider, since no clip moves it out of the way.
     static GameObject Door(string name, float x, float z)
     {
-        GameObject door = Obj(name, null, x, 2, z, typeof(Animator), typeof(AudioSource));
-        Box(door, 4, 4, 1, layer: Environment);
-        return door;
+        return Obj(name, null, x, 2, z, typeof(Animator), typeof(AudioSource));
     }
 
     static GameObject Lamp(string name, float x, float z)
@@ -335,6 +334,7 @@ public static class Scenes
         for (int x = 0; x < 4; x++) texture.SetPixel(x, 0, new Color(1, 1, 1, x < 2 ? 0 : 1));
         GameObject masked = Ui("MaskedButton", canvas, 0, -240, 200, 200, typeof(Image), typeof(AlphaButtonClickMask), typeof(FixedTouchField));
         masked.GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, 4, 1), new Vector2(0.5f, 0.5f));
+        masked.GetComponent<Image>().sprite.name = texture.name;
         Set(Obj("Drone", null, 30, 1, -10, typeof(PlayerExample)).GetComponent<PlayerExample>(), "moveSpeed", 2f, "joystick", fixedStick.GetComponent<Joystick>());
     }
 

@@ -52,6 +52,8 @@ public class PickupButton : MonoBehaviour
                 {
                     UseDoor(true, 1f, openAudio, true);
                     killsOnly = false;
+                    // Keeps it open: otherwise the closingDoor branch shuts it on the next frame.
+                    openDoor = true;
 
                     //Change the lights when the kills are met.
                     for(int i = 0; i < activeLights.Length; i++)

@@ -3,6 +3,7 @@
 // is drawn or heard: each keeps the state that the scripts set and read.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -45,6 +46,7 @@ namespace UnityEngine
             if (!ids.Contains(name)) ids.Add(name);
             return ids.IndexOf(name);
         }
+        internal static string Name(int id) { return ids[id]; }
     }
 
     public class Material : Object
@@ -56,6 +58,10 @@ namespace UnityEngine
         public Vector4 GetVector(string name) { return vectors.TryGetValue(Shader.PropertyToID(name), out Vector4 v) ? v : new Vector4(); }
         public void SetFloat(int id, float value) { floats[id] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(Shader.PropertyToID(name), out float f) ? f : 0; }
+        public override string ToString()
+        {
+            return name + string.Concat(floats.Select(p => " " + Shader.Name(p.Key) + "=" + p.Value).Concat(vectors.Select(p => " " + Shader.Name(p.Key) + "=" + (Vector3)p.Value)));
+        }
     }
 
     public class Renderer : Component
@@ -87,6 +93,7 @@ namespace UnityEngine
         public void AddClip(string trigger, float length, string method) { clips[trigger] = new KeyValuePair<float, string>(length, method); }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
+        public override string ToString() { return string.Join(" ", bools.Select(p => p.Key + "=" + p.Value)); }
         public void SetTrigger(string name)
         {
             if (!clips.TryGetValue(name, out var clip)) return;
