@@ -86,6 +86,7 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
+            Engine.version++;
         }
 
         public Component AddComponent(Type type)

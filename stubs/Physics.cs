@@ -106,9 +106,17 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         static readonly HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
-        static IEnumerable<Collider> Colliders()
+        static List<Collider> all = new List<Collider>();
+        static int version = -1;
+
+        static List<Collider> Colliders(int layerMask = ~0)
         {
-            return Engine.SceneObjects().SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Live).ToList();
+            if (version != Engine.version)
+            {
+                all = Engine.objects.SelectMany(g => g.components.OfType<Collider>()).ToList();
+                version = Engine.version;
+            }
+            return all.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Live).ToList();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
@@ -116,9 +124,9 @@ namespace UnityEngine
             hit = new RaycastHit();
             Vector3 dir = direction.normalized;
             float best = maxDistance;
-            foreach (Collider c in Colliders())
+            foreach (Collider c in Colliders(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.Holds(origin)) continue;
+                if (c.Holds(origin)) continue;
                 if (c.Cast(origin, dir, out float d, out Vector3 n) && d <= best)
                 {
                     best = d;
@@ -143,7 +151,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
-            return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Distance(c, position) <= radius).ToArray();
+            return Colliders(layerMask).Where(c => Distance(c, position) <= radius).ToArray();
         }
 
         static float Distance(Collider c, Vector3 p)
@@ -158,17 +166,17 @@ namespace UnityEngine
         // One physics step: bodies move, particles hit, then trigger messages go out.
         internal static void Step(float dt)
         {
-            List<Collider> all = Colliders().ToList();
+            List<Collider> colliders = Colliders();
             foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
-                body.Step(dt, all);
+                body.Step(dt, colliders);
             foreach (ParticleSystem system in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<ParticleSystem>()).ToList())
                 system.Step();
-            all = Colliders().ToList();
+            colliders = Colliders();
             var now = new HashSet<Tuple<Collider, Collider>>();
-            for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = all[i], b = all[j];
+                    Collider a = colliders[i], b = colliders[j];
                     if ((a.isTrigger || b.isTrigger) && (a.attachedRigidbody != null || b.attachedRigidbody != null)
                         && a.attachedRigidbody != b.attachedRigidbody && a.Overlaps(b))
                         now.Add(Tuple.Create(a, b));
