@@ -129,7 +129,7 @@ public static class Host
         if (value is float f) return f.ToString("0.###", Invariant);
         if (value is string) return "\"" + value + "\"";
         if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Text)) + "]";
-        if (value != null && value.GetType().IsSerializable && value.GetType().IsClass)
+        if (value != null && value.GetType().IsDefined(typeof(SerializableAttribute)) && value.GetType().IsClass)
             return "{" + string.Join(" ", value.GetType().GetFields().Select(f => f.Name + "=" + Text(f.GetValue(value)))) + "}";
         return value == null ? "null" : Convert.ToString(value, Invariant);
     }

@@ -11,7 +11,7 @@ public class ParticleSystemDestroyer : MonoBehaviour
     ParticleSystem.EmissionModule emission;
 
     void Start() {
-        stopTime = Time.time + Random.Range(minDuration, maxDuration);
+        stopTime = Random.Range(minDuration, maxDuration);
         emission = GetComponent<ParticleSystem>().emission;
     }
 
