@@ -164,9 +164,10 @@ public static class Scenes
         Set(second.GetComponent<SPDestroyGameobjects>(), "gameObjectsToDestroy", new[] { Obj("Barrier", null, 3, 1, 52) },
             "DoorsToClose", new[] { gate }, "closeAudio", new AudioClip("DoorClose"));
 
-        GameObject blastDoor = Obj("BlastDoor", null, -4, 0, 30, typeof(Animator));
-        Box(Obj("door_2_left", blastDoor.transform, -1, 2, 0), 2, 4, 0.5f);
-        Box(Obj("door_2_right", blastDoor.transform, 1, 2, 0), 2, 4, 0.5f);
+        // A blast door to the player's right (+X): shot with O + PageUp, either half opens it.
+        Transform blast = Obj("BlastDoor", null, 20, 2, 0, typeof(Animator)).transform;
+        Box(Obj("door_2_left", blast, 0, 0, -1), 1, 4, 2, layer: Environment);
+        Box(Obj("door_2_right", blast, 0, 0, 1), 1, 4, 2, layer: Environment);
         Box(Obj("Table2", null, -8, 0.85f, 5), 2, 1.7f, 2, layer: Environment);
         Box(Obj("Barrel", null, -8, 2.2f, 5, typeof(Rigidbody), typeof(ResetOnRespawn)), 1, 1, 1, layer: Pickups);
 
