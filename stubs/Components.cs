@@ -168,7 +168,6 @@ namespace UnityEngine
     public class Texture2D : Object
     {
         readonly Color[] pixels;
-        bool readable = true;
         public int width { get; private set; }
         public int height { get; private set; }
 
@@ -180,11 +179,9 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { readable = !makeNoLongerReadable; }
 
         public Color32[] GetPixels32()
         {
-            if (!readable) throw new UnityException("Texture '" + name + "' is not readable.");
             return Array.ConvertAll(pixels, c => (Color32)c);
         }
 

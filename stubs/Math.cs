@@ -16,7 +16,6 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
     public float sqrMagnitude => x * x + y * y;
     public float magnitude => Mathf.Sqrt(sqrMagnitude);
     public Vector2 normalized { get { float m = magnitude; return m < 1e-5f ? zero : this / m; } }
@@ -45,7 +44,6 @@ public struct Vector3
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    public static Vector3 back => new Vector3(0, 0, -1);
     public static Vector3 right => new Vector3(1, 0, 0);
     public static Vector3 left => new Vector3(-1, 0, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
@@ -148,7 +146,6 @@ public struct Quaternion
             return new Vector3(Wrap(System.Math.Asin(System.Math.Clamp(-m12, -1, 1))),
                 Wrap(ok ? System.Math.Atan2(m02, m22) : System.Math.Atan2(-m20, m00)), Wrap(ok ? System.Math.Atan2(m10, m11) : 0));
         }
-        set { this = Euler(value); }
     }
 
     static float Wrap(double rad)
@@ -210,37 +207,20 @@ public static class Mathf
     public const float PI = (float)System.Math.PI;
     public const float Deg2Rad = PI / 180f;
     public const float Rad2Deg = 180f / PI;
-    public const float Infinity = float.PositiveInfinity;
-    public const float NegativeInfinity = float.NegativeInfinity;
-    public const float Epsilon = float.Epsilon;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Abs(float f) => System.Math.Abs(f);
-    public static int Abs(int i) => System.Math.Abs(i);
     public static float Sin(float f) => System.MathF.Sin(f);
     public static float Cos(float f) => System.MathF.Cos(f);
-    public static float Tan(float f) => System.MathF.Tan(f);
     public static float Asin(float f) => System.MathF.Asin(f);
     public static float Acos(float f) => System.MathF.Acos(f);
     public static float Atan2(float y, float x) => System.MathF.Atan2(y, x);
     public static float Sqrt(float f) => System.MathF.Sqrt(f);
-    public static float Pow(float f, float p) => System.MathF.Pow(f, p);
     public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
-    public static float Sign(float f) => f >= 0 ? 1f : -1f;
-    public static float Floor(float f) => System.MathF.Floor(f);
-    public static float Round(float f) => System.MathF.Round(f);
     public static int RoundToInt(float f) => (int)System.MathF.Round(f);
     public static int FloorToInt(float f) => (int)System.MathF.Floor(f);
-    public static int CeilToInt(float f) => (int)System.MathF.Ceiling(f);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
-    public static float MoveTowards(float current, float target, float maxDelta) =>
-        Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 }
 
 public struct Color
@@ -249,10 +229,6 @@ public struct Color
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
-    public static Color clear => new Color(0, 0, 0, 0);
-    public static Color red => new Color(1, 0, 0);
-    public static Color green => new Color(0, 1, 0);
     public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
     public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
     static byte B(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
@@ -270,20 +246,12 @@ public struct Rect
 {
     public float x, y, width, height;
     public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-    public float xMin => x;
-    public float yMin => y;
-    public float xMax => x + width;
-    public float yMax => y + height;
-    public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-    public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-    public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-    public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+    public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 }
 
 public static class Random
 {
     static System.Random rng = new System.Random(1);
-    public static void InitState(int seed) { rng = new System.Random(seed); }
     public static float value => (float)(rng.Next(0x1000001) / (double)0x1000000);
     public static float Range(float min, float max) => min + (max - min) * value;
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

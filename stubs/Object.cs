@@ -153,7 +153,6 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), method);
             return StartCoroutine((IEnumerator)m.Invoke(this, new[] { value }));
         }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(r => r.owner == this); }
     }
 
     public class ScriptableObject : Object { }
@@ -171,7 +170,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -199,7 +198,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
         {
@@ -211,7 +209,7 @@ namespace UnityEngine
             get { return parentTransform is null ? localRotation : parentTransform.rotation * localRotation; }
             set { localRotation = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }

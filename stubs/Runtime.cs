@@ -64,7 +64,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static int GetInt(string key) { return values.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static float GetFloat(string key) { return values.TryGetValue(key, out object v) && v is float f ? f : 0; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
     }
 
