@@ -3,8 +3,6 @@ using Xunit;
 
 public class EnemyTests
 {
-    static void Put(float x, float z) { Play.Find("Player").transform.position = new Vector3(x, 1.6f, z); }
-
     [Fact]
     public void DummyDiesOnTheThirdHitWithOneKillAndItsEffects()
     {
@@ -31,7 +29,7 @@ public class EnemyTests
     public void EnemyRegrowsOnlyAfterTheDelayAndDiesWithSmoke()
     {
         Play.Load(1);
-        Put(30, 20);
+        Play.Put(30, 20);
         var turret = Play.Get<Enemy>("Turret");
         Play.Run("14 Fire1");
         Assert.Equal(70, turret.currentHealth);
@@ -56,7 +54,7 @@ public class EnemyTests
         Animator pipes = Play.Get<Animator>("Turret/XRotator/YRotator/Head/RotatePipes");
         Transform dark = Play.Find("DarkTurret/XRotator").transform;
         Assert.True(Vector3.Angle(dark.forward, new Vector3(30, 0, -30)) < 1);
-        Put(20, 30);
+        Play.Put(20, 30);
         Play.Run("15");
         int shots = audio.playCount;
         Play.Run("60");
@@ -68,7 +66,7 @@ public class EnemyTests
         Assert.NotEmpty(Play.Get<MeshFilter>("Turret/ViewVisualisation").mesh.vertices);
         Assert.True(Vector3.Angle(dark.forward, new Vector3(50, 0, 0)) < 1);
         Assert.Equal(0, Play.Get<AudioSource>("DarkTurret").playCount);
-        Put(45, 30);
+        Play.Put(45, 30);
         Play.Run("20");
         shots = audio.playCount;
         Play.Run("30");
@@ -83,11 +81,11 @@ public class EnemyTests
         var view = Play.Get<FieldOfView>("Turret");
         foreach (var place in new[] { new Vector2(20, 40), new Vector2(30, 40), new Vector2(14, 30) })
         {
-            Put(place.x, place.y);
+            Play.Put(place.x, place.y);
             Play.Run("20");
             Assert.Empty(view.visibleTargets);
         }
-        Put(20, 30);
+        Play.Put(20, 30);
         Play.Run("20");
         Assert.Single(view.visibleTargets);
     }
@@ -96,7 +94,7 @@ public class EnemyTests
     public void DarkTurretFiresWhenItsRayReachesThePlayer()
     {
         Play.Load(1);
-        Put(-20, 30);
+        Play.Put(-20, 30);
         Play.Run("40");
         Assert.True(Play.Get<AudioSource>("DarkTurret").playCount > 0);
         Assert.True(Play.Get<Player>("Player").currentHealth < 100);

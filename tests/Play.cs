@@ -22,6 +22,8 @@ public static class Play
     }
 
     public static GameObject Find(string path) { return Host.Find(path); }
+    // Stands the player at (x, 1.6, z), where a job is not about walking there.
+    public static void Put(float x, float z) { Host.Find("Player").transform.position = new Vector3(x, 1.6f, z); }
     public static T Get<T>(string path) { return Host.Find(path).GetComponent<T>(); }
     public static string Run(string command) { return Host.Run(command); }
 }

@@ -51,10 +51,10 @@ public class PropTests
         Transform sound = Play.Find("WaterSound/Sound").transform;
         Play.Run("150");
         Near(new Vector3(-10, 0, 50), sound.position);
-        PuzzleTests.Put(-15, 40);
+        Play.Put(-15, 40);
         Play.Run("150");
         Near(new Vector3(-15, 0, 50), sound.position);
-        PuzzleTests.Put(-5, 60);
+        Play.Put(-5, 60);
         Play.Run("150");
         Near(new Vector3(-10, 0, 60), sound.position);
     }

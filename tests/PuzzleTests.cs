@@ -7,14 +7,13 @@ public class PuzzleTests
     static float PlatformZ { get { return Play.Find("Platform").transform.position.z; } }
     static bool Open(string door) { return Play.Get<Animator>(door).GetBool("Open"); }
     static string Lamp(string lamp) { return Play.Get<MeshRenderer>(lamp).material.name; }
-    public static void Put(float x, float z) { Play.Find("Player").transform.position = new Vector3(x, 1.6f, z); }
 
     // Picks the cube up from its table and drops it onto the pressure button.
     static void CubeOnButton()
     {
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("1 Use");
-        Put(8, 12);
+        Play.Put(8, 12);
         Play.Run("2");
         Play.Run("1 Use");
         Play.Run("40");
@@ -48,7 +47,7 @@ public class PuzzleTests
         Play.Run("2");
         Assert.False(Play.Get<Psychokinesis>("Player").targetPickedUp);
         Assert.Equal("Pickups", Cube.parent.name);
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("2");
         Play.Run("call UI PickUpItem");
         Play.Run("2");
@@ -65,7 +64,7 @@ public class PuzzleTests
         Play.Run("call MainMenu SetSimplification true");
         Play.Run("call MainMenu PlayGame");
         Play.Run("70");
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("1 Use");
         Play.Run("2");
         Assert.Equal("Pickups", Cube.parent.name);
@@ -81,9 +80,9 @@ public class PuzzleTests
     public void CarriedCubeTouchingTheTerminatorGoesBackAndIsLetGo()
     {
         Play.Load(1);
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("1 Use");
-        Put(15, 37);
+        Play.Put(15, 37);
         Play.Run("3");
         Assert.Equal(new Vector3(8, 2.2f, 5), Cube.position);
         Assert.Equal("Pickups", Cube.parent.name);
@@ -94,9 +93,9 @@ public class PuzzleTests
     public void DroppedCubeTouchingWaterGoesBack()
     {
         Play.Load(1);
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("1 Use");
-        Put(-15, 47.5f);
+        Play.Put(-15, 47.5f);
         Play.Run("2");
         Play.Run("1 Use");
         Play.Run("40");
@@ -108,19 +107,19 @@ public class PuzzleTests
     public void CubeRidesThePlatformAndLeavesItsHolderWhenCarriedOff()
     {
         Play.Load(1);
-        Put(8, 1);
+        Play.Put(8, 1);
         Play.Run("1 Use");
-        Put(13, 0);
+        Play.Put(13, 0);
         Play.Run("2");
         Play.Run("1 Use");
         Play.Run("150");
         Assert.Equal("Holder", Cube.parent.name);
         Assert.InRange(Cube.position.z, PlatformZ - 0.01f, PlatformZ + 0.01f);
         Assert.True(PlatformZ > 3.5f);
-        Put(13, PlatformZ - 2.5f);
+        Play.Put(13, PlatformZ - 2.5f);
         Play.Run("12 Mouse_Y=-0.5");
         Play.Run("1 Use");
-        Put(8, 0);
+        Play.Put(8, 0);
         Play.Run("2");
         Play.Run("1 Use");
         Play.Run("40");
@@ -150,14 +149,14 @@ public class PuzzleTests
         Assert.True(Play.Get<Animator>("Button").GetBool("ButtonDown"));
         Assert.False(Open("Door"));
         Assert.Equal("ButtonInactive", Lamp("LampA"));
-        Put(0, 0);
+        Play.Put(0, 0);
         Play.Run("16 Fire1");
         Assert.True(Open("Door"));
         Assert.Equal("ButtonActive", Lamp("LampA"));
-        Put(8, 12.5f);
+        Play.Put(8, 12.5f);
         Play.Run("12 Mouse_Y=-0.5");
         Play.Run("1 Use");
-        Put(8, 3);
+        Play.Put(8, 3);
         Play.Run("2");
         var door = Play.Get<AudioSource>("Door");
         Assert.False(Open("Door"));
@@ -172,7 +171,7 @@ public class PuzzleTests
         Play.Load(1);
         Play.Run("14 Fire1");
         Assert.False(Open("KillsDoor"));
-        Put(30, 20);
+        Play.Put(30, 20);
         Play.Run("70 Fire1");
         Assert.Equal(2, DataManager.EnemiesKilled);
         Play.Run("10");
@@ -187,14 +186,14 @@ public class PuzzleTests
         Play.Load(1);
         Transform barrel = Play.Find("Barrel").transform;
         GameObject barrier = Play.Find("Barrier");
-        Put(-8, 1);
+        Play.Put(-8, 1);
         Play.Run("1 Use");
         Play.Run("20 Horizontal=1");
         Play.Run("1 Use");
         Play.Run("40");
         Assert.True(barrel.position.x > -5 && barrel.position.y < 1);
         Assert.True(barrier != null && Open("Gate"));
-        Put(0, 47);
+        Play.Put(0, 47);
         Play.Run("20 Vertical=1");
         Assert.True(barrier == null);
         Assert.False(Open("Gate"));
