@@ -8,6 +8,14 @@ public class PuzzleTests
     static bool Open(string door) { return Play.Get<Animator>(door).GetBool("Open"); }
     static string Lamp(string lamp) { return Play.Get<MeshRenderer>(lamp).material.name; }
 
+    // Presses a carry control, lets two frames pass and checks what holds the cube.
+    static void Press(string command, string holder)
+    {
+        Play.Run(command);
+        Play.Run("2");
+        Assert.Equal(holder, Cube.parent.name);
+    }
+
     // Picks the cube up from its table and drops it onto the pressure button.
     static void CubeOnButton()
     {
@@ -49,12 +57,8 @@ public class PuzzleTests
         Assert.Equal("Pickups", Cube.parent.name);
         Play.Put(8, 1);
         Play.Run("2");
-        Play.Run("call UI PickUpItem");
-        Play.Run("2");
-        Assert.Equal("PickupPlaceholder", Cube.parent.name);
-        Play.Run("call UI PickUpItem");
-        Play.Run("2");
-        Assert.Equal("Pickups", Cube.parent.name);
+        Press("call UI PickUpItem", "PickupPlaceholder");
+        Press("call UI PickUpItem", "Pickups");
     }
 
     [Fact]
@@ -65,15 +69,9 @@ public class PuzzleTests
         Play.Run("call MainMenu PlayGame");
         Play.Run("70");
         Play.Put(8, 1);
-        Play.Run("1 Use");
-        Play.Run("2");
-        Assert.Equal("Pickups", Cube.parent.name);
-        Play.Run("1 AltUse");
-        Play.Run("2");
-        Assert.Equal("PickupPlaceholder", Cube.parent.name);
-        Play.Run("1 AltUse");
-        Play.Run("2");
-        Assert.Equal("Pickups", Cube.parent.name);
+        Press("1 Use", "Pickups");
+        Press("1 AltUse", "PickupPlaceholder");
+        Press("1 AltUse", "Pickups");
     }
 
     [Fact]
