@@ -150,8 +150,7 @@ namespace UnityEngine
             if (!isEmitting || !collides || !messages || !Alive) return;
             if (!Physics.Raycast(transform.position, transform.forward, out RaycastHit h, speed * lifetime)) return;
             hits.Add(new ParticleCollisionEvent { colliderComponent = h.collider, intersection = h.point });
-            foreach (MonoBehaviour b in gameObject.GetComponents<MonoBehaviour>())
-                if (b.isActiveAndEnabled && b.started) Engine.Send(b, "OnParticleCollision", h.collider.gameObject);
+            Engine.Notify(gameObject, "OnParticleCollision", h.collider.gameObject);
         }
     }
 

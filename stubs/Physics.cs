@@ -195,9 +195,7 @@ namespace UnityEngine
 
         static void Send(Collider to, Collider other, string message)
         {
-            if (!to.Live || !other.Live) return;
-            foreach (MonoBehaviour b in to.gameObject.GetComponents<MonoBehaviour>())
-                if (b.isActiveAndEnabled && b.started) Engine.Send(b, message, other);
+            if (to.Live && other.Live) Engine.Notify(to.gameObject, message, other);
         }
     }
 
