@@ -73,6 +73,14 @@ public static class Scenes
         return p;
     }
 
+    // A death effect (smoke or explosion): stopped, and removed 2 to 3 s after it is started.
+    static ParticleSystem Effect(string name, Transform parent, float y)
+    {
+        GameObject g = Obj(name, parent, 0, y, 0, typeof(ParticleSystemDestroyer));
+        Set(g.GetComponent<ParticleSystemDestroyer>(), "minDuration", 2f, "maxDuration", 3f);
+        return Particles(g, false);
+    }
+
     static Animator Fader(GameObject g)
     {
         var anim = g.AddComponent<Animator>();
@@ -128,8 +136,7 @@ public static class Scenes
         GameObject dummy = Obj("TargetDummy", null, 0, 1.6f, 20, typeof(AudioSource), typeof(TargetDummy));
         Box(dummy, 1, 3, 1, tag: "Enemy");
         Obj("Statue", dummy.transform, 0, 0, 0);
-        Set(Obj("Explosion", dummy.transform, 0, 0, 0, typeof(ParticleSystemDestroyer)).GetComponent<ParticleSystemDestroyer>(), "minDuration", 2f, "maxDuration", 3f);
-        Particles(dummy.transform.GetChild(1).gameObject, true);
+        Effect("Explosion", dummy.transform, 0);
         Set(dummy.GetComponent<TargetDummy>(), "maxHealth", 30f, "explosionAudio", new AudioClip("Explosion"), "disableBehavioursOnDeath", new Behaviour[0], "disableGameObjectsOnDeath", new GameObject[0]);
 
         Enemy turret = Turret("Turret", 30, -90, typeof(EnemyShooting));
@@ -235,9 +242,7 @@ public static class Scenes
         Particles(Obj("Muzzle", firepoint.transform, 0, 0, 0), false);
         Obj("RotatePipes", gun.transform, 0, 0, 0, typeof(Animator));
         Obj("ViewVisualisation", t.transform, 0, 0, 0, typeof(MeshFilter));
-        GameObject smoke = Obj("Smoke", t.transform, 0, 1, 0, typeof(ParticleSystemDestroyer));
-        Particles(smoke, false);
-        Set(smoke.GetComponent<ParticleSystemDestroyer>(), "minDuration", 2f, "maxDuration", 3f);
+        Effect("Smoke", t.transform, 1);
         Set(t.GetComponent<FieldOfView>(), "viewAngle", 120f, "viewRadius", 15f, "targetMask", (LayerMask)(1 << PlayerLayer),
             "obstacleMask", (LayerMask)(1 << Environment));
         Set(t.GetComponent(shooting), "weapons", new EnemyWeapons(), "XRotator", xRotator, "YRotator", yRotator, "Firepoint", firepoint.transform,
