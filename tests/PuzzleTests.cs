@@ -16,14 +16,20 @@ public class PuzzleTests
         Assert.Equal(holder, Cube.parent.name);
     }
 
-    // Picks the cube up from its table and drops it onto the pressure button.
-    static void CubeOnButton()
+    // Picks the cube up from its table and drops it where the player stands at (x, 1.6, z).
+    static void CarryCubeTo(float x, float z)
     {
         Play.Put(8, 1);
         Play.Run("1 Use");
-        Play.Put(8, 12);
+        Play.Put(x, z);
         Play.Run("2");
         Play.Run("1 Use");
+    }
+
+    // Drops the cube onto the pressure button.
+    static void CubeOnButton()
+    {
+        CarryCubeTo(8, 12);
         Play.Run("40");
     }
 
@@ -91,11 +97,7 @@ public class PuzzleTests
     public void DroppedCubeTouchingWaterGoesBack()
     {
         Play.Load(1);
-        Play.Put(8, 1);
-        Play.Run("1 Use");
-        Play.Put(-15, 47.5f);
-        Play.Run("2");
-        Play.Run("1 Use");
+        CarryCubeTo(-15, 47.5f);
         Play.Run("40");
         Assert.Equal(new Vector3(8, 2.2f, 5), Cube.position);
         Assert.Equal("Pickups", Cube.parent.name);
@@ -105,11 +107,7 @@ public class PuzzleTests
     public void CubeRidesThePlatformAndLeavesItsHolderWhenCarriedOff()
     {
         Play.Load(1);
-        Play.Put(8, 1);
-        Play.Run("1 Use");
-        Play.Put(13, 0);
-        Play.Run("2");
-        Play.Run("1 Use");
+        CarryCubeTo(13, 0);
         Play.Run("150");
         Assert.Equal("Holder", Cube.parent.name);
         Assert.InRange(Cube.position.z, PlatformZ - 0.01f, PlatformZ + 0.01f);
