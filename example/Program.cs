@@ -5,6 +5,7 @@
 //                            or a Slider object's name, with =value to move it first)
 //   show Object              print the object (a name, or a path such as Player/Camera) and its
 //                            components' state
+//   type Validator keys      type the keys into an empty field with that TMP_InputValidator
 //   quit
 using System;
 using System.Collections;
@@ -40,6 +41,7 @@ public static class Host
         {
             if (words[0] == "call") output = Call(Find(words[1]), words[2], words.Length > 3 ? words[3] : null);
             else if (words[0] == "show") output = Show(Find(string.Join(" ", words.Skip(1))));
+            else if (words[0] == "type") output = TypeKeys(words[1], line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? "");
             else Frames(int.Parse(words[0]), words.Skip(1));
         }
         catch (TargetInvocationException e)
@@ -110,7 +112,7 @@ public static class Host
         {
             s.Append("  " + c.GetType().Name + ":");
             if (c.GetType().GetMethod("ToString").DeclaringType == c.GetType()) s.Append(" " + c);
-            for (Type t = c.GetType(); t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField)))
@@ -121,6 +123,18 @@ public static class Host
             s.AppendLine();
         }
         return s.ToString();
+    }
+
+    // Types into a field as TextMeshPro's input field does with a custom validator: each key goes
+    // through Validate, and the field takes back the text and caret that the validator leaves.
+    static string TypeKeys(string validator, string keys)
+    {
+        var v = (TMPro.TMP_InputValidator)Activator.CreateInstance(typeof(TMPro.TMP_DigitValidator).Assembly.GetType("TMPro." + validator)
+            ?? throw new ArgumentException("no validator " + validator));
+        string text = "";
+        int caret = 0;
+        foreach (char key in keys) v.Validate(ref text, ref caret, key);
+        return "text \"" + text + "\", caret " + caret + "\n";
     }
 
     static string Text(object value)

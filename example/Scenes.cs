@@ -100,6 +100,7 @@ public static class Scenes
         Obj("Label", graphics.transform, 0, 0, 0, typeof(TextMeshProUGUI));
         Slider volume = Obj("VolumeSlider", options.transform, 0, 0, 0, typeof(Slider)).GetComponent<Slider>();
         Set(volume, "minValue", -80f, "maxValue", 0f);
+        volume.onValueChanged.AddListener(menu.GetComponent<MainMenuScript>(), "SetVolume");
         GameObject controls = Obj("ControlsMenu", canvas.transform, 0, 0, 0);
         Obj("ControlsImage", Obj("Body", controls.transform, 0, 0, 0).transform, 0, 0, 0, typeof(Image));
         options.SetActive(false);
@@ -116,7 +117,7 @@ public static class Scenes
         GameObject manager = Obj("GameManager", null, 0, 0, 0, typeof(DataManager), typeof(GameManager));
         Transform cameras = Obj("SceneCameras", manager.transform, 0, 0, 0).transform;
         for (int i = 0; i < 2; i++)
-            Obj("View", Obj("SceneCamera" + i, cameras, 0, 10, -10 + 60 * i).transform, 0, 0, 0, typeof(Camera));
+            Obj("View", Obj("SceneCamera" + i, cameras, 0, 10, -10 + 60 * i).transform, 0, 0, 0, typeof(Camera)).SetActive(i == 0);
         Transform spawns = Obj("SpawnPoints", manager.transform, 0, 0, 0).transform;
         Box(Obj("SpawnPoint (1)", spawns, 0, 1.6f, 0), 4, 3, 4, true, "SpawnPoint");
         GameObject second = Obj("SpawnPoint (2)", spawns, 0, 1.6f, 50, typeof(SPDestroyGameobjects));
@@ -315,18 +316,21 @@ public static class Scenes
             "healthFill", Ui("HealthFill", t, 0, 0, 10, 10).GetComponent<RectTransform>(),
             "heatFill", Ui("HeatFill", t, 0, 0, 10, 10).GetComponent<RectTransform>(),
             "UIText", Ui("UIText", t, 0, 0, 10, 10, typeof(TextMeshProUGUI)).GetComponent<TMP_Text>(),
-            "volumeSlider", Slider("VolumeSlider", settings, -80, 0, 0), "lookSensitivitySlider", Slider("LookSlider", settings, 1, 70, 60),
-            "zoomSensitivitySlider", Slider("ZoomSlider", settings, 10, 30, 30), "pauseMenu", pause, "settingsMenu", settings,
+            "volumeSlider", Slider(playerUI, "SetVolume", "VolumeSlider", settings, -80, 0, 0),
+            "lookSensitivitySlider", Slider(playerUI, "SetLookSensitivity", "LookSlider", settings, 1, 70, 60),
+            "zoomSensitivitySlider", Slider(playerUI, "SetZoomSensitivity", "ZoomSlider", settings, 10, 30, 30), "pauseMenu", pause, "settingsMenu", settings,
             "controlsMenu", controls, "androidUI", Obj("AndroidUI", t, 0, 0, 0), "crosshair", crosshair, "hitTarget", markers,
             "crosshairZoomed", zoomed, "hitTargetColor", new Color(1, 0, 0, 0), "audioMixer", Mixer);
         foreach (GameObject g in new[] { pause, settings, controls, zoomed, playerUI.transform.Find("AndroidUI").gameObject }) g.SetActive(false);
         return ui;
     }
 
-    static Slider Slider(string name, GameObject parent, float min, float max, float value)
+    // A slider wired, as the UI prefab wires it, to the PlayerUI method that takes it.
+    static Slider Slider(PlayerUI target, string method, string name, GameObject parent, float min, float max, float value)
     {
         Slider slider = Set(Obj(name, parent.transform, 0, 0, 0, typeof(Slider)).GetComponent<Slider>(), "minValue", min, "maxValue", max);
         slider.value = value;
+        slider.onValueChanged.AddListener(target, method, slider);
         return slider;
     }
 

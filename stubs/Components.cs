@@ -219,6 +219,7 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+        public override string ToString() { return name + "(" + string.Join(", ", values.Select(v => FormattableString.Invariant($"{v.Key}={v.Value}"))) + ")"; }
     }
 }
 

@@ -37,7 +37,44 @@ namespace UnityEngine.UI
     {
         public float minValue, maxValue = 1;
         float current;
-        public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float clamped = Mathf.Clamp(value, minValue, maxValue);
+                if (clamped == current) return;
+                current = clamped;
+                onValueChanged.Invoke(current);
+            }
+        }
+
+        // The value-changed event as a scene wires it: each listener names a behaviour and its
+        // method, and the slider to pass to a method that takes one; others get the new value.
+        [System.Serializable]
+        public class SliderEvent
+        {
+            public List<Listener> listeners = new List<Listener>();
+
+            public void AddListener(Component target, string method, Slider argument = null)
+            {
+                listeners.Add(new Listener { target = target, method = method, argument = argument });
+            }
+
+            internal void Invoke(float value)
+            {
+                foreach (Listener l in listeners.ToList()) Engine.Send(l.target, l.method, (object)l.argument ?? value);
+            }
+
+            [System.Serializable]
+            public class Listener
+            {
+                public Component target;
+                public string method;
+                public Slider argument;
+            }
+        }
     }
 
     public class Toggle : MonoBehaviour

@@ -49,10 +49,12 @@ public class HudTests
         foreach (string c in Sliders) Play.Run("call UI " + c);
         Play.Run("call UI Quit");
         Play.Run("2");
+        Play.Get<MainMenuScript>("MainMenu").audioMixer.SetFloat("MasterVolume", 0);
         Play.Run("call MainMenu PlayGame");
         Play.Run("65");
         Assert.Equal((-30f, 30f, 20f), (Play.Get<Slider>("VolumeSlider").value, Play.Get<Slider>("LookSlider").value, Play.Get<Slider>("ZoomSlider").value));
-        Assert.Equal((0.3f, 0.2f), (Controller.tempLookSensitivity, Controller.zoomedLookSensitivity));
+        Play.Get<PlayerUI>("UI").audioMixer.GetFloat("MasterVolume", out float volume);
+        Assert.Equal((-30f, 0.3f, 0.2f), (volume, Controller.lookSensitivity, Controller.zoomedLookSensitivity));
         Play.Run("5 Fire2");
         Assert.Equal(0.2f, Controller.lookSensitivity);
         Play.Run("1");

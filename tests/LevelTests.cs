@@ -167,6 +167,7 @@ public class LevelTests
         Play.Run("80 Vertical=1");
         GameObject view1 = Play.Find("SceneCamera1/View");
         Assert.Same(view1, GameManager.instance.sceneCamera);
+        Assert.False(view1.activeSelf);
         Play.Run("1 K");
         Assert.True(view1.activeSelf);
         Assert.False(Setup.On("SceneCamera0/View"));

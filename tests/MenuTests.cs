@@ -39,7 +39,10 @@ public class MenuTests
             PlayerPrefs.GetInt("Simplified"), PlayerPrefs.GetInt("ThirdPerson")));
         Screen.fullScreen = true;
         QualitySettings.SetQualityLevel(5);
+        Play.Get<MainMenuScript>("MainMenu").audioMixer.SetFloat("MasterVolume", 0);
         Relaunch();
+        Play.Get<MainMenuScript>("MainMenu").audioMixer.GetFloat("MasterVolume", out volume);
+        Assert.Equal(-20f, volume);
         Assert.True(Play.Get<Toggle>("SimplifiedToggle").isOn && Play.Get<Toggle>("ThirdPersonToggle").isOn);
         Assert.Equal((-20f, 2, "Medium"), (Play.Get<Slider>("VolumeSlider").value, QualitySettings.GetQualityLevel(), Label));
     }

@@ -130,6 +130,7 @@ public class PlayerTests
     {
         Play.Load(1);
         Transform gun = Play.Find("Player/Camera/Gun").transform, p = Setup.Player;
+        Assert.False(Third.enabled || Third.GetComponent<PostProcessingBehaviour>().enabled);
         Play.Run("1 G");
         Assert.True(Third.enabled && Third.GetComponent<PostProcessingBehaviour>().enabled && Controller.thirdPerson);
         Assert.False(First.enabled || First.GetComponent<PostProcessingBehaviour>().enabled);

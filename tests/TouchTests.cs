@@ -55,7 +55,9 @@ public class TouchTests
         Assert.Equal(new Vector2(20, 10), field.TouchDist);
         Play.Run("1 touch=980,810");
         Assert.Equal(Vector2.zero, field.TouchDist);
-        Play.Run("2");
+        Play.Run("1");
+        Assert.Equal(Vector2.zero, field.TouchDist);
+        Play.Run("1");
         Assert.False(field.Pressed);
     }
 

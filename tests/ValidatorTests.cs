@@ -20,7 +20,7 @@ public class ValidatorTests
     [Fact]
     public void DigitValidatorLetsOnlyDigitsThrough()
     {
-        Assert.Equal(("0129", "", 4), Type(new TMP_DigitValidator(), "", "0a1 2-x9"));
+        Assert.Equal(("0129", "0129", 4), Type(new TMP_DigitValidator(), "", "0a1 2-x9"));
     }
 
     [Fact]

@@ -1,9 +1,9 @@
 /*
  * Two TextMeshPro input validators, each called once per typed character with the field's text and
- * caret position passed by reference. The digit validator accepts only 0 to 9 and moves the caret
- * one place. The phone validator also rejects non-digits, but it writes each digit into the text
- * itself. It inserts brackets, a space and a dash to build the pattern (123) 456-7890, and sets
- * the caret just after the new digit.
+ * caret position passed by reference; each writes the characters it accepts into the text itself.
+ * The digit validator accepts only 0 to 9, inserts the digit at the caret and moves the caret one
+ * place. The phone validator also rejects non-digits. It inserts brackets, a space and a dash to
+ * build the pattern (123) 456-7890, and sets the caret just after the new digit.
  */
 using UnityEngine;
 
@@ -16,6 +16,7 @@ namespace TMPro
         {
             if (ch >= '0' && ch <= '9')
             {
+                text = text.Insert(pos, ch.ToString());
                 pos += 1;
                 return ch;
             }
