@@ -1,6 +1,6 @@
 // The host's part: registers the build list, loads scene 0 and plays frames from typed commands,
 // one a line, printing a status line after each:
-//   N [input ...]            run N frames holding KeyCodes, buttons, Axis=value (Mouse_X=0.5), touch=x,y
+//   N [input ...]            run N frames holding KeyCodes, buttons, Axis=value (Mouse_X=0.5), touch=x,y[,finger]
 //   call Object Method [arg] call a behaviour's method as a UI control does (arg: number, true/false,
 //                            or a Slider object's name, with =value to move it first)
 //   show Object              print the object (a name, or a path such as Player/Camera) and its
@@ -60,7 +60,8 @@ public static class Host
         foreach (string input in inputs)
         {
             string[] pair = input.Split('=');
-            if (pair[0] == "touch") Engine.Touches.Add(new Vector2(Number(pair[1].Split(',')[0]), Number(pair[1].Split(',')[1])));
+            string[] xy = pair[0] == "touch" ? pair[1].Split(',') : null;
+            if (xy != null) Engine.Touches[xy.Length > 2 ? int.Parse(xy[2]) : Enumerable.Range(0, 10).First(i => !Engine.Touches.ContainsKey(i))] = new Vector2(Number(xy[0]), Number(xy[1]));
             else if (pair.Length == 2) Engine.Axes[pair[0].Replace('_', ' ')] = Number(pair[1]);
             else Engine.Held.Add(input);
         }

@@ -33,7 +33,7 @@ public class Enemy : Player
         {
             // Health rises by healthReplenishmentSpeed per second; the countdown is not restarted
             // here.
-            currentHealth += (Time.deltaTime * healthReplenishmentSpeed);
+            currentHealth = Mathf.Min(currentHealth + Time.deltaTime * healthReplenishmentSpeed, maxHealth);
         }
     }
 

@@ -9,9 +9,10 @@ public class FixedTouchField : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     void Update() {
         if (Pressed) {
-            if (PointerId >= 0 && PointerId < Input.touches.Length) {
-                TouchDist = Input.touches[PointerId].position - PointerOld;
-                PointerOld = Input.touches[PointerId].position;
+            int index = System.Array.FindIndex(Input.touches, touch => touch.fingerId == PointerId);
+            if (index >= 0) {
+                TouchDist = Input.touches[index].position - PointerOld;
+                PointerOld = Input.touches[index].position;
             } else {
                 TouchDist = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - PointerOld;
                 PointerOld = Input.mousePosition;

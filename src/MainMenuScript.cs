@@ -111,7 +111,7 @@ public class MainMenuScript : MonoBehaviour {
                 graphics.GetChild(0).GetComponent<TMP_Text>().text = "High";
                 break;
             case 4:
-                graphics.GetChild(0).GetComponent<TMP_Text>().text = "High";
+                graphics.GetChild(0).GetComponent<TMP_Text>().text = "Very High";
                 break;
         }
     }

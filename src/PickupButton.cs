@@ -43,7 +43,7 @@ public class PickupButton : MonoBehaviour
         }
         else if(closingDoor)
         {
-            UseDoor(false, 1.3f, openAudio, false);
+            UseDoor(false, 1.3f, closeAudio, false);
         }
 
         if(killsOnly)

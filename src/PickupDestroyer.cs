@@ -19,7 +19,7 @@ public class PickupDestroyer : MonoBehaviour
     {
         if(!onPlatform)
         {
-            if(transform.parent.gameObject == null || transform.parent.gameObject.name == "Holder")
+            if(transform.parent == null || transform.parent.gameObject.name == "Holder")
             {
                 transform.parent = parent;
                 transform.localScale = new Vector3(1, 1, 1);
@@ -41,7 +41,7 @@ public class PickupDestroyer : MonoBehaviour
         if(other.tag == "Platform")
         {
             onPlatform = true;
-            if(transform.parent.parent.parent == null)
+            if(transform.parent == null || transform.parent.parent.parent == null)
             {
                 transform.parent = other.transform.GetChild(0);
             }
@@ -63,7 +63,7 @@ public class PickupDestroyer : MonoBehaviour
 
     void ResetToOrigin()
     {
-        if(transform.parent != parent)
+        if(transform.parent != parent && transform.parent.name != "Holder")
         {
             transform.parent.parent.parent.GetComponent<Psychokinesis>().DisconnectPickup();
         }

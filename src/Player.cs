@@ -82,7 +82,7 @@ public class Player : MonoBehaviour
 		//Replenish health
 		tempHealthReplenishmentTime -= Time.deltaTime;
 		if(tempHealthReplenishmentTime < 0 && currentHealth <= maxHealth)
-			currentHealth += Time.deltaTime * healthReplenishmentSpeed;
+			currentHealth = Mathf.Min(currentHealth + Time.deltaTime * healthReplenishmentSpeed, maxHealth);
 
 		//Utility Text Timer; after a certain amount of seconds, the text will be erased.
 		if(utilityTimerStart)

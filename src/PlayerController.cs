@@ -53,18 +53,18 @@ public class PlayerController : MonoBehaviour
 	[Header("Crosshair Settings: ")]
 	[Tooltip("How wide the crosshair goes when the player is running.")]
 	[SerializeField]
-	private readonly float crosshairRunPosition = 35f;
+	private float crosshairRunPosition = 35f;
 	[Tooltip("How wide the crosshair goes when the player is standing.")]
 	[SerializeField]
-	private readonly float crosshairStandPosition = 20f;
+	private float crosshairStandPosition = 20f;
 
 	[Header("Camera Settings: ")]
 	[Tooltip("This is the default zoom for the camera.")]
 	[SerializeField]
-	private readonly float camDefaultZoom = 60;
+	private float camDefaultZoom = 60;
 	[Tooltip("This is how far the player is able to zoom in with their weapon.")]
 	[SerializeField]
-	private readonly float camZoomDistance = 30;
+	private float camZoomDistance = 30;
     [Tooltip("Rotate around the player character (Third-Person Only).")]
 	[Range(0,10)]
     public float lerpSpeed = 0.5f;
@@ -254,8 +254,9 @@ public class PlayerController : MonoBehaviour
 			velocity = (movHorizontal + movVertical) * (movementSpeed * 10);
 
 
-		rotation = new Vector3(0, yRot, 0) * (lookSensitivity * 10);
-		cameraRotationX = xRot * (lookSensitivity * 10);
+		// Summed over the frames until FixedUpdate applies and clears them.
+		rotation += new Vector3(0, yRot, 0) * (lookSensitivity * 10);
+		cameraRotationX += xRot * (lookSensitivity * 10);
 
         FlashLight();
 
@@ -494,11 +495,13 @@ public class PlayerController : MonoBehaviour
 		if(rotation != Vector3.zero)
 		{
 			rb.MoveRotation(rb.rotation * Quaternion.Euler(rotation));
+			rotation = Vector3.zero;
 		}
 
 		if (cams[0] != null)
 		{
 			currentCameraRotationX -= cameraRotationX;
+			cameraRotationX = 0;
 			currentCameraRotationX = Mathf.Clamp(currentCameraRotationX, -cameraRotationLimit, 
             cameraRotationLimit);
 

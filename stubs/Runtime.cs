@@ -32,7 +32,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Engine.MousePosition; } }
         public static Touch[] touches
         {
-            get { return Engine.Touches.Select((p, i) => new Touch { fingerId = i, position = p }).ToArray(); }
+            get { return Engine.Touches.Select(t => new Touch { fingerId = t.Key, position = t.Value }).ToArray(); }
         }
         public static int touchCount { get { return Engine.Touches.Count; } }
     }

@@ -100,32 +100,32 @@ namespace UnityEngine.EventSystems
         public bool forceModuleActive;
     }
 
-    // Turns touch 0 into pointer events on the last image in hierarchy order under the finger.
+    // Turns each finger's touch into pointer events, the finger id as pointer id, on the last image
+    // in hierarchy order under the finger.
     public class EventSystem : MonoBehaviour
     {
-        GameObject pressed;
-        Vector2 last;
-        bool down;
+        readonly Dictionary<int, GameObject> pressed = new Dictionary<int, GameObject>();
+        readonly Dictionary<int, Vector2> last = new Dictionary<int, Vector2>();
 
         void Update()
         {
-            if (Input.touchCount == 0)
+            foreach (int id in pressed.Keys.Where(id => !Engine.Touches.ContainsKey(id)).ToList())
             {
-                if (pressed != null) Handler<IPointerUpHandler>(pressed)?.OnPointerUp(Event(last));
-                pressed = null;
-                down = false;
-                return;
+                if (pressed[id] != null) Handler<IPointerUpHandler>(pressed[id])?.OnPointerUp(Event(last[id], id));
+                pressed.Remove(id);
             }
-            Vector2 point = Input.touches[0].position;
-            if (!down)
+            foreach (Touch touch in Input.touches)
             {
-                pressed = Engine.SceneObjects().Where(g => g.transform.parent == null).SelectMany(Ordered)
-                    .LastOrDefault(g => g.activeInHierarchy && g.GetComponent<UI.Image>() is UI.Image image && image.enabled && Accepts(g, point));
-                if (pressed != null) Handler<IPointerDownHandler>(pressed)?.OnPointerDown(Event(point));
+                Vector2 point = touch.position;
+                if (!pressed.TryGetValue(touch.fingerId, out GameObject down))
+                {
+                    pressed[touch.fingerId] = down = Engine.SceneObjects().Where(g => g.transform.parent == null).SelectMany(Ordered)
+                        .LastOrDefault(g => g.activeInHierarchy && g.GetComponent<UI.Image>() is UI.Image image && image.enabled && Accepts(g, point));
+                    if (down != null) Handler<IPointerDownHandler>(down)?.OnPointerDown(Event(point, touch.fingerId));
+                }
+                else if (down != null && point != last[touch.fingerId]) Handler<IDragHandler>(down)?.OnDrag(Event(point, touch.fingerId));
+                last[touch.fingerId] = point;
             }
-            else if (pressed != null && point != last) Handler<IDragHandler>(pressed)?.OnDrag(Event(point));
-            down = true;
-            last = point;
         }
 
         static IEnumerable<GameObject> Ordered(GameObject g)
@@ -147,7 +147,7 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        static PointerEventData Event(Vector2 point) { return new PointerEventData { position = point, pointerId = 0 }; }
+        static PointerEventData Event(Vector2 point, int id) { return new PointerEventData { position = point, pointerId = id }; }
     }
 }
 

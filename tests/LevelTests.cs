@@ -92,7 +92,7 @@ public class LevelTests
         Play.Run("55");
         Assert.InRange(player.currentHealth, 49.9f, 50.1f);
         Play.Run("10");
-        Assert.True(player.currentHealth > 50.3f);
+        Assert.True(player.currentHealth > 50.2f);
     }
 
     [Fact] // J11

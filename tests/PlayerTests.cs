@@ -22,7 +22,7 @@ public class PlayerTests
         Assert.True(cross.localPosition.x > -22);
         Play.Run("30 Vertical=1 Sprint");
         Assert.InRange(p.position.z - z, 7, 8.5f);
-        Play.Run("36 Mouse_X=0.5");
+        Play.Run("30 Mouse_X=0.5");
         Assert.InRange(p.eulerAngles.y, 84, 96);
         Play.Run("60 Mouse_Y=1");
         Assert.Equal(275, cam.localEulerAngles.x, 1);
@@ -139,7 +139,7 @@ public class PlayerTests
         Play.Run("30 Vertical=1");
         Assert.Null(gun.parent);
         Assert.InRange(gun.position.z, 1.5f, p.position.z);
-        Play.Run("36 H Mouse_X=0.5");
+        Play.Run("30 H Mouse_X=0.5");
         Assert.InRange(p.eulerAngles.y, 84, 96);
         Assert.True(Quaternion.Angle(Quaternion.identity, gun.rotation) < 0.5f);
         Play.Run("60");

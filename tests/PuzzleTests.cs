@@ -34,6 +34,18 @@ public class PuzzleTests
     }
 
     [Fact]
+    public void CubeRidingThePlatformIntoTheTerminatorGoesBack()
+    {
+        Play.Load(1);
+        CarryCubeTo(13, 0);
+        Play.Run("150");
+        Play.Find("CubeTerminator").transform.position = Cube.position;
+        Play.Run("40");
+        Assert.True(Vector3.Distance(new Vector3(8, 2.2f, 5), Cube.position) < 0.05f);
+        Assert.Equal("Pickups", Cube.parent.name);
+    }
+
+    [Fact]
     public void UsePicksUpTheCubeInReachAndDropsItBack()
     {
         Play.Load(1);

@@ -51,7 +51,7 @@ public class ShootingTests
     public void OPageUpOpensBlastDoor()
     {
         Play.Load(1);
-        Play.Run("36 Mouse_X=0.5");
+        Play.Run("30 Mouse_X=0.5");
         Play.Run("1 O");
         Play.Run("1 PageUp");
         Animator door = Play.Get<Animator>("BlastDoor");

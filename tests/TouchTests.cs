@@ -59,6 +59,10 @@ public class TouchTests
         Assert.Equal(Vector2.zero, field.TouchDist);
         Play.Run("1");
         Assert.False(field.Pressed);
+        // Finger 1 drags on the field after finger 0, pressed first elsewhere, lifts.
+        Play.Run("1 touch=100,900 touch=960,800 touch=1800,900");
+        Play.Run("1 touch=980,810,1 touch=1800,900,2");
+        Assert.Equal(new Vector2(20, 10), field.TouchDist);
     }
 
     [Fact]
