@@ -60,8 +60,12 @@ public static class Host
         foreach (string input in inputs)
         {
             string[] pair = input.Split('=');
-            string[] xy = pair[0] == "touch" ? pair[1].Split(',') : null;
-            if (xy != null) Engine.Touches[xy.Length > 2 ? int.Parse(xy[2]) : Enumerable.Range(0, 10).First(i => !Engine.Touches.ContainsKey(i))] = new Vector2(Number(xy[0]), Number(xy[1]));
+            if (pair[0] == "touch")
+            {
+                string[] xy = pair[1].Split(',');
+                int finger = xy.Length > 2 ? int.Parse(xy[2]) : Enumerable.Range(0, 10).First(i => !Engine.Touches.ContainsKey(i));
+                Engine.Touches[finger] = new Vector2(Number(xy[0]), Number(xy[1]));
+            }
             else if (pair.Length == 2) Engine.Axes[pair[0].Replace('_', ' ')] = Number(pair[1]);
             else Engine.Held.Add(input);
         }
