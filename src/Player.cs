@@ -47,7 +47,7 @@ public class Player : MonoBehaviour
 	//--------------------------------
 	public float GetHealth()
 	{
-		return (float)currentHealth / maxHealth;
+		return currentHealth / maxHealth;
 	}
 
 	protected bool _isDead;

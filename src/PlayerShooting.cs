@@ -230,7 +230,7 @@ public class PlayerShooting : MonoBehaviour {
 
 	void UseHitEffect(Vector3 pos, Vector3 norm){
 		// The effect faces along the surface normal and is destroyed after 2 seconds.
-		GameObject hitEffectObject = (GameObject)Instantiate(weaponGraphics.hitEffectPrefab, pos, Quaternion.LookRotation(norm));
+		GameObject hitEffectObject = Instantiate(weaponGraphics.hitEffectPrefab, pos, Quaternion.LookRotation(norm));
 		Destroy(hitEffectObject, 2f);
 	}
 
