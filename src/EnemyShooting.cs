@@ -41,8 +41,7 @@ public class EnemyShooting : MonoBehaviour {
         Vector3 XTargetPos = new Vector3(player.position.x, XRotator.transform.position.y, player.position.z);
         XRotator.transform.LookAt(XTargetPos);
 
-        Vector3 YTargetPos = new Vector3(player.position.x, player.position.y, player.position.z);
-        YRotator.transform.LookAt(YTargetPos);
+        YRotator.transform.LookAt(player.position);
     }
 
     protected void Shoot(RaycastHit _hit) {

@@ -10,7 +10,7 @@ public class WaterSound : MonoBehaviour
 {
     List<Vector3> waypoints = new List<Vector3>();
     Transform player = null;
-    Transform trans;
+    Transform soundSource;
 
     private void Awake()
     {
@@ -19,7 +19,7 @@ public class WaterSound : MonoBehaviour
             waypoints.Add(transform.Find("Waypoints").GetChild(i).position);
         }
 
-        trans = transform.GetChild(0);
+        soundSource = transform.GetChild(0);
     }
 
     // Update is called once per frame
@@ -29,7 +29,7 @@ public class WaterSound : MonoBehaviour
         {
             waypoints.Sort((x, y) => (player.position - x).sqrMagnitude.CompareTo((player.position - y).sqrMagnitude));
 
-            trans.position = Vector3.Lerp(trans.position, ClosestPointOnLine(waypoints[0], waypoints[1], player.position),
+            soundSource.position = Vector3.Lerp(soundSource.position, ClosestPointOnLine(waypoints[0], waypoints[1], player.position),
                 Time.deltaTime * 2);
         }
         else if(GameManager.instance.playerInstance != null)
@@ -45,22 +45,18 @@ public class WaterSound : MonoBehaviour
         // Projects the point onto the line from A to B and clamps it to the ends. For A=(0,0,0),
         // B=(10,0,0) and P=(4,3,0), t is 4 and the result is (4,0,0); t below 0 returns A and t
         // above 10 returns B.
-        var vVector1 = vPoint - vA;
-        var vVector2 = (vB - vA).normalized;
+        var pointOffset = vPoint - vA;
+        var lineDirection = (vB - vA).normalized;
 
-        var d = Vector3.Distance(vA, vB);
-        var t = Vector3.Dot(vVector2, vVector1);
+        var lineLength = Vector3.Distance(vA, vB);
+        var t = Vector3.Dot(lineDirection, pointOffset);
 
         if (t <= 0)
             return vA;
 
-        if (t >= d)
+        if (t >= lineLength)
             return vB;
 
-        var vVector3 = vVector2 * t;
-
-        var vClosestPoint = vA + vVector3;
-
-        return vClosestPoint;
+        return vA + lineDirection * t;
     }
 }
