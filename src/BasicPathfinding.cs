@@ -107,11 +107,11 @@ public class BasicPathfinding : MonoBehaviour
         // Future variable that grabs the direction of the target from the agent.
         Vector3 direction = (_target - transform.GetChild(0).position).normalized;
         // The direction flattened onto the horizontal plane.
-        Vector3 vec3 = new Vector3(direction.x, 0, direction.z);
+        Vector3 horizontalDirection = new Vector3(direction.x, 0, direction.z);
         // Only rotate when there is a horizontal direction to look along
-        if (vec3 != Vector3.zero)
+        if (horizontalDirection != Vector3.zero)
         {
-            Quaternion _lookRotation = Quaternion.LookRotation(vec3);
+            Quaternion _lookRotation = Quaternion.LookRotation(horizontalDirection);
             // A factor of deltaTime × 0.5 covers only a small share of the remaining angle each
             // frame (about 0.8% at 60 fps), so the turn eases in slowly.
             transform.GetChild(0).rotation = Quaternion.Slerp(transform.GetChild(0).rotation, _lookRotation, Time.deltaTime * 0.5f);

@@ -18,13 +18,13 @@ public class CameraCollision : MonoBehaviour
 
     void Update()
     {
-        Vector3 t = transform.parent.TransformPoint(cameraPos * maxDistance);
-        RaycastHit h;
-        if (Physics.Linecast(transform.parent.position, t, out h, mask))
+        Vector3 farthestPosition = transform.parent.TransformPoint(cameraPos * maxDistance);
+        RaycastHit hit;
+        if (Physics.Linecast(transform.parent.position, farthestPosition, out hit, mask))
         {
             // Stops at 80% of the hit distance within the limits: a hit at 5 gives 4, while a hit
             // at 1 gives 0.8, which is raised to minDistance 2.
-            distance = Mathf.Clamp(h.distance * 0.8f, minDistance, maxDistance);
+            distance = Mathf.Clamp(hit.distance * 0.8f, minDistance, maxDistance);
         }
         else
         {

@@ -265,7 +265,7 @@ public class PlayerController : MonoBehaviour
         {
             Zoom(zoomedLookSensitivity, true);
 
-            float x = GetComponent<PlayerShooting>().cam.fieldOfView;
+            float fieldOfView = GetComponent<PlayerShooting>().cam.fieldOfView;
 
             if(Input.GetAxis("Mouse ScrollWheel") != 0)
             {
@@ -276,19 +276,19 @@ public class PlayerController : MonoBehaviour
 				}
 				else //Zoom Controls
 				{
-					x -= Input.GetAxis("Mouse ScrollWheel") * 15;
+					fieldOfView -= Input.GetAxis("Mouse ScrollWheel") * 15;
 					lookSensitivity -= (Input.GetAxis("Mouse ScrollWheel") / 25);
 				}
             }
 
             //Camera Zoom Limits
-            if(x <= 3)
-                x = 3;
-            else if(x >= camZoomDistance)
-                x = camZoomDistance;
+            if(fieldOfView <= 3)
+                fieldOfView = 3;
+            else if(fieldOfView >= camZoomDistance)
+                fieldOfView = camZoomDistance;
 
             //Set new FOV
-			cams[0].fieldOfView = x;
+			cams[0].fieldOfView = fieldOfView;
 
             if(lookSensitivity <= 0)
                 lookSensitivity = 0.001f;
