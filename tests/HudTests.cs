@@ -8,7 +8,7 @@ public class HudTests
     static PlayerController Controller => Setup.Of<PlayerController>();
     static readonly string[] Sliders = { "SetVolume VolumeSlider=-30", "SetLookSensitivity LookSlider=30", "SetZoomSensitivity ZoomSlider=20" };
 
-    [Fact] // J20
+    [Fact]
     public void HudAndPauseMenu()
     {
         Play.Load(1);
@@ -61,7 +61,7 @@ public class HudTests
         Assert.Equal(0.3f, Controller.lookSensitivity);
     }
 
-    [Fact] // J21
+    [Fact]
     public void SaveAndLoadProgress()
     {
         Play.Load(1);

@@ -27,7 +27,7 @@ public class LevelTests
 
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.5f, actual.ToString()); }
 
-    [Fact] // J3
+    [Fact]
     public void StartSpawnsAtFirstSpawnPoint()
     {
         DataManager.EnemiesKilled = 3;
@@ -57,7 +57,7 @@ public class LevelTests
         Near(Spawn1, Setup.Player.position);
     }
 
-    [Fact] // J10
+    [Fact]
     public void DeathAndRespawn()
     {
         Play.Load(1);
@@ -95,7 +95,7 @@ public class LevelTests
         Assert.True(player.currentHealth > 50.2f);
     }
 
-    [Fact] // J11
+    [Fact]
     public void SpeechSpawnPointAndWaterTriggers()
     {
         Play.Load(1);
@@ -160,7 +160,7 @@ public class LevelTests
         Assert.Equal("Map5", SceneManager.GetActiveScene().name);
     }
 
-    [Fact] // J22
+    [Fact]
     public void CameraChangerSetsDeathCamera()
     {
         Play.Load(1);
@@ -173,7 +173,7 @@ public class LevelTests
         Assert.False(Setup.On("SceneCamera0/View"));
     }
 
-    [Fact] // J28
+    [Fact]
     public void DissolverFollowsPlayer()
     {
         foreach (int scene in new[] { 1, 2 })

@@ -16,7 +16,7 @@ public class MenuTests
 
     static string Label => Play.Get<TMP_Text>("Label").text;
 
-    [Fact] // J1
+    [Fact]
     public void MainMenuAndItsSettings()
     {
         Play.Load(0);
@@ -61,7 +61,7 @@ public class MenuTests
         }
     }
 
-    [Fact] // J2
+    [Fact]
     public void PlayGameFadesInAndQuitQuits()
     {
         Play.Load(0);
@@ -80,7 +80,7 @@ public class MenuTests
         finally { Engine.QuitRequested = false; }
     }
 
-    [Fact] // J2, J21: continuing from the main menu
+    [Fact] // continuing from the main menu
     public void LoadGameRestoresSavedLevelAndPlace()
     {
         Play.Load(2);

@@ -9,7 +9,7 @@ public class PlayerTests
     static Camera First => Play.Get<Camera>("Player/Camera");
     static Camera Third => Play.Get<Camera>("Player/Camera/ThirdPersonCamera");
 
-    [Fact] // J4
+    [Fact]
     public void WalkSprintLook()
     {
         Play.Load(1);
@@ -56,7 +56,7 @@ public class PlayerTests
         Assert.InRange(Setup.Player.position.z, 4, 5.5f);
     }
 
-    [Fact] // J5
+    [Fact]
     public void Fire2Zooms()
     {
         Play.Load(1);
@@ -85,7 +85,7 @@ public class PlayerTests
         Assert.Equal(0, Play.Get<Light>("Player/Camera/Lights/Light0").range);
     }
 
-    [Fact] // J6
+    [Fact]
     public void WheelSetsFlashlight()
     {
         Play.Load(1);
@@ -99,7 +99,7 @@ public class PlayerTests
         Assert.Equal((0f, 0f, 2), (l0.range, l1.range, audio.playCount));
     }
 
-    [Fact] // simplified mode: J4 Alt axes, J6 button, J8 AltJump, J9 auto-fire
+    [Fact] // simplified mode: Alt axes, Flashlight button, AltJump, auto-fire
     public void SimplifiedModeControls()
     {
         Setup.Level(1, g => g.simplified = true);
@@ -125,7 +125,7 @@ public class PlayerTests
         Assert.True(Setup.Player.position.y > 3);
     }
 
-    [Fact] // J7
+    [Fact]
     public void ThirdPersonCamera()
     {
         Play.Load(1);
@@ -169,7 +169,7 @@ public class PlayerTests
         Assert.True(Third.enabled && !First.enabled && Controller.thirdPerson);
     }
 
-    [Fact] // J8
+    [Fact]
     public void JumpAndFastFall()
     {
         Play.Load(1);

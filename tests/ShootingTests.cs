@@ -7,7 +7,7 @@ public class ShootingTests
 {
     static PlayerShooting Shooting => Setup.Of<PlayerShooting>();
 
-    [Fact] // J9
+    [Fact]
     public void Fire1ShootsEnemyAhead()
     {
         Play.Load(1);
